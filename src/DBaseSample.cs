@@ -152,13 +152,10 @@ namespace TSpecWIN.Data {
             // OLE DB binds these parameters by position, not by name. They must be added in the
             // same order as the placeholders appear in the WHERE clause: start, end, then file
             // name.
-            String strTemp;
             // For example, 5 March 2014 at 09:07:02 gives "20140305090702", which is 14 characters
             // and matches the parameter size.
-            strTemp = sbParam.StartDate.ToString("yyyyMMddHHmmss");
-            oleDbCommand.Parameters.Add("@StartDate", OleDbType.VarWChar, 14).Value = strTemp;
-            strTemp = sbParam.EndDate.ToString("yyyyMMddHHmmss");
-            oleDbCommand.Parameters.Add("@EndDate", OleDbType.VarWChar, 14).Value = strTemp;
+            oleDbCommand.Parameters.Add("@StartDate", OleDbType.VarWChar, 14).Value = sbParam.StartDate.ToString("yyyyMMddHHmmss");
+            oleDbCommand.Parameters.Add("@EndDate", OleDbType.VarWChar, 14).Value = sbParam.EndDate.ToString("yyyyMMddHHmmss");
             // The size is 8, so a longer ElemDBName may be cut to 8 characters when bound.
             oleDbCommand.Parameters.Add("@ElemDBName", OleDbType.VarWChar, 8).Value = sbParam.ElemDBName;
 
